@@ -18,7 +18,7 @@ public class GameObject : Object
     }
 }
 
-//Every force here is vertical, so only y is kept
+//Forces here are vertical: y only
 public struct Vector3
 {
     public float y;

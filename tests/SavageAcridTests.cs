@@ -25,16 +25,16 @@ public class SavageAcridTests
         var body = new UnityEngine.GameObject().AddComponent<CharacterBody>();
         body.bodyIndex = BodyCatalog.FindBodyIndex(name);
         body.damage = 10f;
-        body.skillLocator = new();
-        body.skillLocator.secondary.cooldownRemaining = body.skillLocator.utility.cooldownRemaining = 10f;
+        body.skillLocator = new() { secondary = { cooldownRemaining = 10f }, utility = { cooldownRemaining = 10f } };
         body.rigidbody = new() { mass = 500f };
         return body;
     }
 
     static HealthComponent Enemy()
     {
-        var health = Body("BeetleBody").gameObject.AddComponent<HealthComponent>();
-        health.body = health.gameObject.GetComponent<CharacterBody>();
+        var body = Body("BeetleBody");
+        var health = body.gameObject.AddComponent<HealthComponent>();
+        health.body = body;
         return health;
     }
 
@@ -58,6 +58,8 @@ public class SavageAcridTests
         Directory.Delete("BepInEx", true);
         Assert.True(!plugin.enableRegenDamage && plugin.enableSlam);
         Assert.DoesNotContain("+15%", R2API.LanguageAPI.strings["KEYWORD_RAPID_REGEN"]);
+        mod.ModifyLanguage();
+        Assert.Contains("+15%", R2API.LanguageAPI.strings["KEYWORD_RAPID_REGEN"]);
     }
 
     [Fact]
@@ -81,12 +83,13 @@ public class SavageAcridTests
     public void LeapImpactRefundsPerHitRegensAndSlamsByMassUnlessOff()
     {
         var enemy = Enemy();
-        new ChainableLeap { characterBody = acrid }.DoImpactAuthority();
+        var leap = new ChainableLeap { characterBody = acrid };
+        leap.DoImpactAuthority();
         Assert.Equal(8f, acrid.skillLocator.utility.cooldownRemaining);
         Assert.Equal(1, acrid.GetBuffCount(RoR2Content.Buffs.CrocoRegen));
         Assert.Equal(-13500f, enemy.lastHit.force.y);
         mod.enableSlam = false;
-        new BlastAttack { attacker = acrid.gameObject, damageType = DamageType.Stun1s | DamageType.PoisonOnHit }.Fire();
+        leap.DoImpactAuthority();
         Assert.Equal(0f, enemy.lastHit.force.y);
     }
 
