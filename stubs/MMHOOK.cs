@@ -1,4 +1,4 @@
-// Stand-in for MMHOOK's On. hooks: a new hook wraps the chain and its orig calls the rest.
+// Stand-in for MMHOOK's On. hooks: a new hook wraps the chain.
 using Game = RoR2;
 using Leap = EntityStates.Croco.ChainableLeap;
 

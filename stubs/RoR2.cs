@@ -1,4 +1,4 @@
-// Stand-in for Risk of Rain 2: hooked methods run their On. chain (run...) down to the game's own part.
+// Stand-in for Risk of Rain 2: a hooked method runs its On. chain (run...).
 using RoR2;
 using RoR2.Skills;
 using static On.EntityStates.Croco.ChainableLeap;

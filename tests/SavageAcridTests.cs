@@ -94,11 +94,14 @@ public class SavageAcridTests
     }
 
     [Fact]
-    public void KillingBiteRegensAndCutsCooldowns()
+    public void OnlyAKillingBiteRegensAndCutsCooldowns()
     {
-        var enemy = Enemy();
-        enemy.health = 1f;
-        Hit(enemy, acrid, Bite);
+        foreach (var type in new[] { DamageType.Generic, Bite })
+        {
+            var enemy = Enemy();
+            enemy.health = 1f;
+            Hit(enemy, acrid, type);
+        }
         Assert.Equal(9f, acrid.skillLocator.secondary.cooldownRemaining);
         Assert.Equal(1, acrid.GetBuffCount(RoR2Content.Buffs.CrocoRegen));
     }
