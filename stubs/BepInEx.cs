@@ -24,9 +24,9 @@ namespace BepInEx.Configuration
         public ConfigEntry<T> Bind<T>(ConfigDefinition definition, T defaultValue, ConfigDescription description)
         {
             string section = null, value = null;
-            foreach (string line in File.Exists(path) ? File.ReadAllLines(path) : [])
+            foreach (var line in File.Exists(path) ? File.ReadAllLines(path) : [])
             {
-                string[] parts = line.Split('=');
+                var parts = line.Split('=');
                 section = line.StartsWith("[") ? line.Trim('[', ']', ' ') : section;
                 value = section == definition.Section && parts[0].Trim() == definition.Key ? parts[1].Trim() : value;
             }

@@ -65,10 +65,7 @@ namespace RoR2
         public static int FindBodyIndex(string name) => indices.TryGetValue(name, out int index) ? index : indices[name] = indices.Count;
     }
 
-    public static class RoR2Content
-    {
-        public static class Buffs { public static BuffDef CrocoRegen = new(0), Poisoned = new(1), Blight = new(2); }
-    }
+    public static class RoR2Content { public static class Buffs { public static BuffDef CrocoRegen = new(0), Poisoned = new(1), Blight = new(2); } }
 
     public class DotController : MonoBehaviour
     {
@@ -85,7 +82,7 @@ namespace RoR2
 
         public Result Fire()
         {
-            List<HealthComponent> victims = HealthComponent.instances.FindAll(victim => victim.alive && victim.gameObject != attacker);
+            var victims = HealthComponent.instances.FindAll(victim => victim.alive && victim.gameObject != attacker);
             victims.ForEach(victim => victim.TakeDamage(new() { attacker = attacker, damage = baseDamage, damageType = damageType | DamageType.AOE }));
             return new() { hitCount = victims.Count };
         }
@@ -98,8 +95,8 @@ namespace RoR2.Skills
 
     public class SkillLocator : MonoBehaviour
     {
-        public GenericSkill primary = new(), secondary = new(), utility = new(), special = new();
-        public void DeductCooldownFromAllSkillsServer(float seconds) => Array.ForEach([primary, secondary, utility, special], skill => skill.RunRecharge(seconds));
+        public GenericSkill secondary = new(), utility = new();
+        public void DeductCooldownFromAllSkillsServer(float seconds) => Array.ForEach([secondary, utility], skill => skill.RunRecharge(seconds));
     }
 }
 

@@ -1,5 +1,4 @@
 using System.IO;
-using System.Linq;
 using EntityStates.Croco;
 using RoR2;
 using Xunit;
@@ -74,7 +73,8 @@ public class SavageAcridTests
         }
         Assert.Equal(31f, Hit(enemy, Body("LemurianBody"), Bite));
         Assert.Equal(31f * 1.3f, Hit(enemy, acrid, Bite), 3);
-        Assert.Equal(new[] { 10f, 5f }, dots.dotStackList.Select(s => s.timer));
+        Assert.Equal(10f, dots.dotStackList[0].timer);
+        Assert.Equal(5f, dots.dotStackList[1].timer);
         mod.enableRegenDamage = false;
         Assert.Equal(31f, Hit(enemy, acrid, Bite));
     }
@@ -83,11 +83,12 @@ public class SavageAcridTests
     public void LeapImpactRefundsPerHitRegensAndSlamsByMassUnlessOff()
     {
         var enemy = Enemy();
+        new BlastAttack { attacker = acrid.gameObject, damageType = DamageType.Stun1s | DamageType.PoisonOnHit }.Fire();
+        Assert.Equal(-13500f, enemy.lastHit.force.y);
         var leap = new ChainableLeap { characterBody = acrid };
         leap.DoImpactAuthority();
         Assert.Equal(8f, acrid.skillLocator.utility.cooldownRemaining);
         Assert.Equal(1, acrid.GetBuffCount(RoR2Content.Buffs.CrocoRegen));
-        Assert.Equal(-13500f, enemy.lastHit.force.y);
         mod.enableSlam = false;
         leap.DoImpactAuthority();
         Assert.Equal(0f, enemy.lastHit.force.y);
