@@ -78,7 +78,7 @@ namespace Savage_Acrid
                 EffectManager.SimpleSoundEffect(EntityStates.Croco.BaseLeap.landingSound.index, self.characterBody.footPosition, true);
             }
             BlastAttack.Result result = self.DetonateAuthority();
-            self.skillLocator.utility.RunRecharge((float)result.hitCount * EntityStates.Croco.ChainableLeap.refundPerHit);
+            self.skillLocator.utility.RunRecharge(result.hitCount * EntityStates.Croco.ChainableLeap.refundPerHit);
             if (result.hitCount > 0)
             {
                 self.characterBody.AddTimedBuffAuthority(RoR2Content.Buffs.CrocoRegen.buffIndex, 0.5f);
@@ -130,7 +130,7 @@ namespace Savage_Acrid
                         procCount = self.body.GetBuffCount(RoR2Content.Buffs.Poisoned) + self.body.GetBuffCount(RoR2Content.Buffs.Blight);
                         if (enableRegenDamage)
                         {
-                            damageInfo.damage *= 1 + (((float)procCount) * damageBonusPerStack);
+                            damageInfo.damage *= 1 + (procCount * damageBonusPerStack);
                         }
                     }
                 }
