@@ -104,8 +104,8 @@ namespace Savage_Acrid
                     bool isPoison = (damageInfo.damageType & DamageType.PoisonOnHit) != DamageType.Generic;
                     bool isBlight = (damageInfo.damageType & DamageType.BlightOnHit) != DamageType.Generic;
                     bool isUtilitySlam = ((damageInfo.damageType & DamageType.Stun1s) > 0) && (isPoison || isBlight) && ((damageInfo.damageType & DamageType.AOE) != DamageType.Generic);
-                    bool isRaptor = (damageInfo.damageType & DamageType.BypassBlock) > 0 && (isPoison || isBlight);
-                    bool isRaptorCheck = !isChainableLeap && !isPoison && !isBlight && !isRaptor && damageInfo.damage / attackerBody.damage > 3.95f;
+                    bool isPoisonBite = (damageInfo.damageType & DamageType.BypassBlock) > 0 && (isPoison || isBlight);
+                    bool isHeavyHit = !isChainableLeap && !isPoison && !isBlight && !isPoisonBite && damageInfo.damage / attackerBody.damage > 3.95f;
 
                     //Remove the Fall damage flag that marks Frenzied Leap
                     if (isChainableLeap)
@@ -124,7 +124,7 @@ namespace Savage_Acrid
                         }
                     }
 
-                    if (isRaptorCheck || isRaptor || isChainableLeap)
+                    if (isHeavyHit || isPoisonBite || isChainableLeap)
                     {
                         isProcced = true;
                         procCount = self.body.GetBuffCount(RoR2Content.Buffs.Poisoned) + self.body.GetBuffCount(RoR2Content.Buffs.Blight);
